@@ -1,0 +1,1 @@
+' Stand-in for the Star Writer program's launcher.
