@@ -187,6 +187,7 @@ namespace StarWriterInstaller
                 AskShortcut(target);
                 ShowThanks(target);
                 SetProgress("Install complete.", 1000);
+                Enabled = true;
                 Close();
             }
             catch (Exception ex)
@@ -259,6 +260,10 @@ namespace StarWriterInstaller
                 try
                 {
                     SetBusy("Removing Star Writer...");
+                    if (!File.Exists(Path.Combine(target, ".starwriter_install")))
+                    {
+                        throw new InvalidOperationException("Refusing to remove a folder that does not look like a Star Writer installation.");
+                    }
                     StopStarWriter(target);
                     if (removeResult == DialogResult.Yes)
                     {
@@ -569,6 +574,7 @@ namespace StarWriterInstaller
         {
             status.Text = message;
             Cursor = Cursors.WaitCursor;
+            Enabled = false;
             Refresh();
         }
 
@@ -576,6 +582,7 @@ namespace StarWriterInstaller
         {
             status.Text = message;
             Cursor = Cursors.Default;
+            Enabled = true;
             Refresh();
         }
 

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
 using StarWriterInstaller;
 using Xunit;
 
@@ -65,6 +67,13 @@ public class InstallerTests : IDisposable {
     File.WriteAllText(app, "damaged");
     Call("InstallPayload", target, true);
     Assert.Equal(original, File.ReadAllText(app));
+
+    form.Show();
+    Button close = form.Controls.OfType<Button>().First(button => button.Text == "Close");
+    Call("SetBusy", "Repairing Star Writer...");
+    form.BeginInvoke(new Action(close.PerformClick));
+    Call("InstallPayload", target, true);
+    Assert.False(form.IsDisposed);
   }
 
   [Fact]
@@ -97,5 +106,15 @@ public class InstallerTests : IDisposable {
 
     Assert.Throws<InvalidOperationException>(() => Call("DeleteInstallDirectory", memory));
     Assert.True(Directory.Exists(memory));
+
+    Environment.SetEnvironmentVariable("XDG_DATA_HOME", work); // under Mono: no install record here, so Remove takes the typed folder
+    File.WriteAllText(Path.Combine(memory, "config.json"), "{\"memory_root\": \"" + memory.Replace("\\", "\\\\") + "\"}");
+    Directory.CreateDirectory(Path.Combine(memory, "Star Writer Database"));
+    ((TextBox)typeof(MainForm).GetField("installPath", Private).GetValue(form)).Text = memory;
+    using (var answer = new Timer { Interval = 50, Enabled = true }) {
+      answer.Tick += delegate { foreach (Form open in Application.OpenForms.OfType<Form>().ToArray()) if (open.Modal) open.DialogResult = open is RemoveMemoryForm ? DialogResult.Yes : DialogResult.OK; };
+      Call("Remove");
+    }
+    Assert.True(Directory.Exists(Path.Combine(memory, "Star Writer Database")));
   }
 }
