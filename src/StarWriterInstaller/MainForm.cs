@@ -186,7 +186,7 @@ namespace StarWriterInstaller
                 InstallRecord.Save(target);
                 AskShortcut(target);
                 ShowThanks(target);
-                SetProgress("Install complete.", 1000);
+                SetProgress("Install complete.", progressBar.Maximum);
                 Enabled = true;
                 Close();
             }
@@ -514,8 +514,7 @@ namespace StarWriterInstaller
 
         void StopStarWriter(string target)
         {
-            Process[] processes = Process.GetProcesses();
-            foreach (Process process in processes)
+            foreach (Process process in Process.GetProcesses())
             {
                 try
                 {
@@ -604,7 +603,7 @@ namespace StarWriterInstaller
             int percent = 0;
             if (total > 0)
             {
-                double fraction = (double)done / (double)total;
+                double fraction = (double)done / total;
                 if (fraction < 0) fraction = 0;
                 if (fraction > 1) fraction = 1;
                 percent = (int)Math.Round(fraction * progressBar.Maximum);
