@@ -293,21 +293,21 @@ namespace StarWriterInstaller
                 throw new OperationCanceledException("Install canceled.");
             }
 
-            string installerPath = PayloadExtractor.ExtractPayloadZip(delegate (string message, long done, long total)
+            string payloadZip = PayloadExtractor.ExtractPayloadZip(delegate (string message, long done, long total)
             {
                 SetProgress(message, done, total);
             });
             try
             {
-                ExtractZip(installerPath, target);
+                ExtractZip(payloadZip, target);
             }
             finally
             {
-                if (PayloadExtractor.IsTemporaryPayload(installerPath))
+                if (PayloadExtractor.IsTemporaryPayload(payloadZip))
                 {
                     try
                     {
-                        File.Delete(installerPath);
+                        File.Delete(payloadZip);
                     }
                     catch
                     {
