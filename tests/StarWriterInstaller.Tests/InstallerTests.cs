@@ -107,13 +107,14 @@ public class InstallerTests : IDisposable {
     Assert.Throws<InvalidOperationException>(() => Call("DeleteInstallDirectory", memory));
     Assert.True(Directory.Exists(memory));
 
+    string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
     Environment.SetEnvironmentVariable("XDG_DATA_HOME", work); // under Mono: no install record here, so Remove takes the typed folder
     File.WriteAllText(Path.Combine(memory, "config.json"), "{\"memory_root\": \"" + memory.Replace("\\", "\\\\") + "\"}");
     Directory.CreateDirectory(Path.Combine(memory, "Star Writer Database"));
     ((TextBox)typeof(MainForm).GetField("installPath", Private).GetValue(form)).Text = memory;
     using (var answer = new Timer { Interval = 50, Enabled = true }) {
       answer.Tick += delegate { foreach (Form open in Application.OpenForms.OfType<Form>().ToArray()) if (open.Modal) open.DialogResult = open is RemoveMemoryForm ? DialogResult.Yes : DialogResult.OK; };
-      Call("Remove");
+      try { Call("Remove"); } finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome); }
     }
     Assert.True(Directory.Exists(Path.Combine(memory, "Star Writer Database")));
   }
